@@ -64,16 +64,16 @@ namespace SinWaveMaker
         {
             // FileMode.Create overwrites any existing file of that name. The ".wav" extension is
             // always appended, so it must not also be part of Filename.
-            BinaryWriter bw = new BinaryWriter(new FileStream(Filename + ".wav", FileMode.Create));
+            using BinaryWriter bw = new BinaryWriter(new FileStream(Filename + ".wav", FileMode.Create));
 
             // Truncates toward zero. For example, 0.1 s gives 4410 samples and 86400 s gives
             // 3,810,240,000 samples.
             uint numberOfSamples = (uint)(Duration * SAMPLE_RATE);
 
             bw.Write(CHUNK_ID); // Leave "RIFF" (no Little Endian to Big Endian conversion needed on PC or Android
-            // RIFF size is the data size plus the 36 header bytes that follow this field. At long
-            // durations in stereo the product wraps in uint arithmetic.
-            bw.Write(36 + ((numberOfSamples * Channels) * BYTES_PER_SAMPLE)); //  36 + (number of audio samples * (2 bytes per sample * number of channels)) (4 bytes)
+            // RIFF size is the data size plus the 36 header bytes that follow this field. Sizes are
+            // computed in ulong; one beyond 4 GB can't fit its 4 bytes, so it is held at uint.MaxValue.
+            bw.Write((uint)Math.Min(36 + ((ulong)numberOfSamples * Channels) * BYTES_PER_SAMPLE, uint.MaxValue)); //  36 + (number of audio samples * (2 bytes per sample * number of channels)) (4 bytes)
             bw.Write(FORMAT);   // Leave "WAVE" (no Little Endian to Big Endian conversion needed on PC or Android)
             bw.Write(SUBCHUNK_1_ID);    // Leave "fmt " (4 bytes)
             bw.Write(SUBCHUNK_1_SIZE_PCM);  // We're using PCM (4 bytes)
@@ -86,7 +86,7 @@ namespace SinWaveMaker
             bw.Write((ushort)16);   // Bits per sample is 16 bit audio (2 bytes)
 
             bw.Write(SUBCHUNK_2_ID);    // Leave "data" (4 bytes)
-            bw.Write((uint)(numberOfSamples * Channels * BYTES_PER_SAMPLE));    // # samples * BYTES_PER_SAMPLE(2) * # of channels - the size of the audio data (4 bytes)
+            bw.Write((uint)Math.Min((ulong)numberOfSamples * Channels * BYTES_PER_SAMPLE, uint.MaxValue));    // # samples * BYTES_PER_SAMPLE(2) * # of channels - the size of the audio data (4 bytes)
 
             // The next bit of code loops through the samples bytes, writing the values
             //   to the file for which the value can result in a sin wave at the
@@ -99,7 +99,7 @@ namespace SinWaveMaker
 
             // Time is accumulated by repeated addition of 1/44100, so rounding drift grows over
             // long durations.
-            for (int i = 0; i < numberOfSamples; i++, time += delta)
+            for (uint i = 0; i < numberOfSamples; i++, time += delta)
             {
                 // Channels are usually exact duplicates, hence placing this inner loop
                 //   inside the outer loop since the audio value is always the same
@@ -113,7 +113,7 @@ namespace SinWaveMaker
                 }
             }
 
-            // The writer is only closed here. An exception thrown earlier leaves the stream open.
+            // The using declaration also disposes the writer when an exception is thrown earlier.
             bw.Close();
         }
 
